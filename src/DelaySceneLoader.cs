@@ -8,7 +8,6 @@ public class DelaySceneLoader : MonoBehaviour
 
     void Start()
     {
-        // The loading screen's LoadSceneAsync loads the scene as soon as it is activated.
         Invoke("ShowLoadingScreen", delay);
     }
 

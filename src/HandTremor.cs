@@ -9,8 +9,7 @@ public class HandTremor : MonoBehaviour
 
     private static HandTremor instance;
     private Quaternion restRotation;
-    private float stressEnd;
-    private float lightStressEnd;
+    private float[] tremorEnd = new float[2];
 
     void Awake()
     {
@@ -20,16 +19,12 @@ public class HandTremor : MonoBehaviour
 
     public static void EnableTremor(TremorType type, float seconds)
     {
-        if (type == TremorType.Stress)
-            instance.stressEnd = Time.time + seconds;
-        else
-            instance.lightStressEnd = Time.time + seconds;
+        instance.tremorEnd[(int)type] = Time.time + seconds;
     }
 
     void Update()
     {
-        // The strongest running tremor sets the angle; with none running the hand is at rest.
-        float angle = Time.time < stressEnd ? stressAngle : Time.time < lightStressEnd ? lightStressAngle : 0;
+        float angle = Time.time < tremorEnd[0] ? stressAngle : Time.time < tremorEnd[1] ? lightStressAngle : 0;
         transform.localRotation = restRotation * Quaternion.Euler(new Vector3(Random.Range(-angle, angle), Random.Range(-angle, angle), 0));
     }
 }

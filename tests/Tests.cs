@@ -82,14 +82,14 @@ public class Tests
         var start = momo.player.position;
         float Distance() => Vector3.Distance(momo.headBone.position, start);
         momo.player.position = new Vector3(0, 1.5f, -5);
+        anim.clip = null;
         Frames(3);
         Assert.Equal(("momo|idle", ""), (anim.clip.name, output.ToString()));
 
-        var rest = momo.headBone.rotation;
         momo.player.position = start;
         Frames(3);
         Assert.Equal(1, Printed("plays seen"));
-        Assert.NotEqual(rest, momo.headBone.rotation);
+        Assert.NotEqual(Quaternion.identity, momo.headBone.localRotation);
         Assert.NotEqual(Quaternion.identity, momo.player.GetChild(0).localRotation);
 
         Frames(49);
@@ -97,7 +97,7 @@ public class Tests
         Frames(20);
         Assert.True(anim.clip.name == "momo|walk" && Distance() < seen);
         for (int i = 0; i < 50 && !gameplay.gameOverScreen.activeSelf; i++) Frames(1);
-        Assert.True(Distance() < momo.minimalDistance);
+        Assert.True(gameplay.gameOverScreen.activeSelf && Distance() < momo.minimalDistance);
         Frames(30);
         Assert.Equal(1, Printed("plays gameover"));
     }

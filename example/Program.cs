@@ -86,7 +86,7 @@ public partial class Program
         Make("HUD", gameplay.gameObject);
         gameplay.gameOverScreen = Make("GameOver", gameplay.gameObject, false);
         var loader = gameplay.gameOverScreen.AddComponent<DelaySceneLoader>();
-        (loader.sceneName, loader.delay) = ("Menu", 1);
+        (loader.sceneName, loader.delay) = ("Menu", 1.6f);
         loader.loadingScreen = Make("Loading", gameplay.gameOverScreen, false);
         var loading = loader.loadingScreen.AddComponent<LoadSceneAsync>();
         (loading.loader, loading.cameraBlur) = (loader, blur);

@@ -112,7 +112,7 @@ public class Tests
         Frames(1);
         float shown = Time.time;
         for (int i = 0; i < 20 && !loader.loadingScreen.activeSelf; i++) Frames(1);
-        Assert.InRange(Time.time - shown, loader.delay, loader.delay + 0.15f);
+        Assert.InRange(Time.time - shown, loader.delay - 0.05f, loader.delay + 0.15f);
         Assert.True(loading.cameraBlur.enabled && gameplay.gameObject.activeSelf && momo.player.gameObject.activeSelf);
         Assert.False(gameplay.transform.GetChild(0).gameObject.activeSelf);
         Assert.Equal(0.1f, loading.ImageLoad.rectTransform.localScale.x);

@@ -64,7 +64,7 @@ public partial class Program
 
     public static (MomoController, Gameplay) PrologScene()
     {
-        var player = Make("Player", position: new Vector3(1, 1.5f, -1.5f));
+        var player = Make("Player", position: new Vector3(1, 1.5f, 1.5f));
         Make("Hand", player).AddComponent<HandTremor>();
         var blur = Make("Camera", player).AddComponent<BlurOptimized>();
         blur.enabled = false;

@@ -133,9 +133,9 @@ public class MomoController : MonoBehaviour
     void WalkToPlayer()
     {
         // Moves along negative forward, matching the rig's reversed facing also used for the head.
-        rootBone.Translate(-rootBone.forward * walkingSpeed * Time.deltaTime);
+        rootBone.position -= rootBone.forward * walkingSpeed * Time.deltaTime;
 
-        Quaternion rot = Quaternion.LookRotation(Vector3.ProjectOnPlane(player.position - rootBone.position, Vector3.up).normalized);
+        Quaternion rot = Quaternion.LookRotation(Vector3.ProjectOnPlane(rootBone.position - player.position, Vector3.up).normalized);
         rootBone.rotation = Quaternion.Lerp(rootBone.rotation, rot, smooth * Time.deltaTime);
     }
 }

@@ -153,7 +153,6 @@ public class Transform : Component
     public Vector3 position { get => (parent?.position ?? default) + ParentRotation * localPosition; set => localPosition += ParentRotation.inverse * (value - position); }
     public Quaternion rotation { get => ParentRotation * localRotation; set => localRotation = ParentRotation.inverse * value; }
     public Vector3 forward => rotation * new Vector3(0, 0, 1);
-    public void Translate(Vector3 translation) => position += rotation * translation;
 }
 
 public class RectTransform : Transform { public Vector2 sizeDelta; }

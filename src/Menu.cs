@@ -64,7 +64,7 @@ public class Menu : MonoBehaviour
             if (tm >= 0.2f)
             {
                 // While loading, spawns one prefab at the origin roughly every 0.2 seconds.
-                Instantiate(PrefabLadon, new Vector3(0f, 0f, 0f), PrefabLadon.transform.rotation);
+                Instantiate(PrefabLadon, Vector3.zero, PrefabLadon.transform.rotation);
                 tm = 0;
             }
         }
@@ -77,8 +77,7 @@ public class Menu : MonoBehaviour
 
         while (!async.isDone)
         {
-            float p = async.progress * 100;
-            pRounded = Mathf.RoundToInt(p);
+            pRounded = Mathf.RoundToInt(async.progress * 100);
             // Progress is rounded to whole percent and scaled by 12.02, so 50% gives a width of
             // 601.
             ImageLoad.rectTransform.sizeDelta = new Vector2(12.02f * pRounded, ImageLoad.rectTransform.sizeDelta.y);

@@ -23,7 +23,7 @@ public class Menu : MonoBehaviour
 
     private int pRounded;
 
-    private float tm;
+    private float spawnTimer;
     private float mode;
 
     private void Start()
@@ -60,12 +60,12 @@ public class Menu : MonoBehaviour
     {
         if(mode == 1)
         {
-            tm += Time.deltaTime;
-            if (tm >= 0.2f)
+            spawnTimer += Time.deltaTime;
+            if (spawnTimer >= 0.2f)
             {
                 // While loading, spawns one prefab at the origin roughly every 0.2 seconds.
                 Instantiate(PrefabLadon, Vector3.zero, PrefabLadon.transform.rotation);
-                tm = 0;
+                spawnTimer = 0;
             }
         }
     }
@@ -89,12 +89,12 @@ public class Menu : MonoBehaviour
     /// 0 opens settings and reloads sliders from saved values, discarding unsaved edits; 1 returns
     /// to the menu and saves the slider values.
     /// </summary>
-    public void OnSetting(int nm)
+    public void OnSetting(int panel)
     {
-        SettingParent.SetActive(nm == 0);
-        MenuObject.SetActive(nm == 1);
+        SettingParent.SetActive(panel == 0);
+        MenuObject.SetActive(panel == 1);
 
-        if (nm == 1)
+        if (panel == 1)
         {
             PlayerPrefs.SetFloat("Sensitive", SliderSensitive.value);
             PlayerPrefs.SetFloat("SoundFX", SliderSoundFX.value);
